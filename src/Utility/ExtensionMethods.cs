@@ -1,8 +1,8 @@
 /*
- * Offers two extension helpers. Out chooses a format string with two or three placeholders,
- * depending on whether a message is given. TimeIt runs an action synchronously, times it with a
- * Stopwatch, and hands Out a line built from the elapsed milliseconds, the target's class and the
- * method name.
+ * Offers two extension helpers. Out writes one line to the trace output: the time of day, the
+ * object and, when a message is given, the message, separated by four spaces. TimeIt runs an
+ * action synchronously, times it with a Stopwatch, and hands Out a line built from the elapsed
+ * milliseconds, the target's class and the method name.
  */
 using System;
 using System.Diagnostics;
@@ -20,6 +20,7 @@ namespace Intel.WiDi.WindowManager.Utility
         public static void Out(this object o, string message)
         {
             var messageOutFormat = string.IsNullOrEmpty(message) ? ("{0}    {1}") : ("{0}    {1}    {2}");
+            Trace.WriteLine(string.Format(messageOutFormat, DateTime.Now.ToString("HH:mm:ss.fff"), o, message));
         }
 
         public static void TimeIt(this Action action)
