@@ -502,18 +502,28 @@ namespace Intel.WiDi.WindowManager.ViewModel
 
             // The action is held back only when there is one display, WiDi is supported and there
             // is no connection yet. In that case a connection to the default adapter is started,
-            // and the action runs from the Connected event, but only if a second display is
-            // present by then. In every other case it runs at once.
+            // and the action runs once from the next Connected event, but only if a second display
+            // is present by then; a ConnectFailed event drops it. In every other case it runs at once.
             if (!WiDiWindowManager.IsTwoDisplays && Manager.WiDiConnection.IsWiDiSupported && !Manager.WiDiConnection.IsConnected())
             {
                 Manager.WiDiConnection.ConnectToDefault();
-                Manager.WiDiConnection.Connected += (e, o) =>
+                EventHandler onConnected = null;
+                EventHandler onConnectFailed = null;
+                onConnected = (e, o) =>
                 {
+                    onConnectFailed(e, o);
                     if (WiDiWindowManager.IsTwoDisplays)
                     {
                         sendSelection();
                     }
                 };
+                onConnectFailed = (e, o) =>
+                {
+                    Manager.WiDiConnection.Connected -= onConnected;
+                    Manager.WiDiConnection.ConnectFailed -= onConnectFailed;
+                };
+                Manager.WiDiConnection.Connected += onConnected;
+                Manager.WiDiConnection.ConnectFailed += onConnectFailed;
             }
             else
             {

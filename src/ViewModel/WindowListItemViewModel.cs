@@ -13,6 +13,7 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
 using Intel.WiDi.WindowManager.Management.WinApi;
+using Intel.WiDi.WindowManager.Management.WinApi.Interop;
 using Bitmap = System.Drawing.Bitmap;
 using Color = System.Drawing.Color;
 using Icon = System.Drawing.Icon;
@@ -113,7 +114,10 @@ namespace Intel.WiDi.WindowManager.ViewModel
                         Icon icon =
                             System.Drawing.Icon.FromHandle(WindowInformation.ProgramIcon.Handle);
                             
-                        programIcon = LoadBitmap(icon.ToBitmap());
+                        using (Bitmap bitmap = icon.ToBitmap())
+                        {
+                            programIcon = LoadBitmap(bitmap);
+                        }
                     }
                 }
 
@@ -201,13 +205,25 @@ namespace Intel.WiDi.WindowManager.ViewModel
         private static BitmapSource LoadBitmap(Bitmap source)
         {
             // A null bitmap is rejected. The clone, not the source, is what gets turned into a GDI
-            // bitmap handle.
+            // bitmap handle; the clone and that handle are freed once the pixels are copied.
             if (source == null)
                 throw new ArgumentNullException("source"); 
-            Bitmap clone = source.Clone() as Bitmap;
-            // A zero palette handle and Int32Rect.Empty convert the whole bitmap with its own
-            // pixels. A clone that is not a Bitmap yields null.
-            return clone == null ? null : Imaging.CreateBitmapSourceFromHBitmap(clone.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            using (Bitmap clone = source.Clone() as Bitmap)
+            {
+                // A zero palette handle and Int32Rect.Empty convert the whole bitmap with its own
+                // pixels. A clone that is not a Bitmap yields null.
+                if (clone == null)
+                    return null;
+                IntPtr hBitmap = clone.GetHbitmap();
+                try
+                {
+                    return Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                }
+                finally
+                {
+                    NativeMethods.DeleteObject(hBitmap);
+                }
+            }
 
         }
     }
