@@ -382,11 +382,11 @@ namespace Intel.WiDi.WindowManager.ViewModel
 
                     // After a return, the header shows the last item still on the WiDi screen. If
                     // none is left, the title and icon keep their previous values.
-                    var currentWindowThatsOnWindowsComputerScreen = WindowItems.Where(wi => wi.WindowLocation == WindowListItemLocation.WiDiScreen).LastOrDefault();
-                    if (currentWindowThatsOnWindowsComputerScreen != null)
+                    var lastWindowOnWiDiScreen = WindowItems.Where(wi => wi.WindowLocation == WindowListItemLocation.WiDiScreen).LastOrDefault();
+                    if (lastWindowOnWiDiScreen != null)
                     {
-                        this.WindowTitle = currentWindowThatsOnWindowsComputerScreen.WindowTitle;
-                        this.ProgramIcon = currentWindowThatsOnWindowsComputerScreen.ProgramIcon;
+                        this.WindowTitle = lastWindowOnWiDiScreen.WindowTitle;
+                        this.ProgramIcon = lastWindowOnWiDiScreen.ProgramIcon;
                     }
                 };
             }
@@ -620,16 +620,14 @@ namespace Intel.WiDi.WindowManager.ViewModel
             // ObservableCollection while enumerating it throws.
             foreach (var wi in this.WindowItems)
             {
-                var vri = wi;
-                if (!currentWindowList.Select(wl => wl.Window).Contains( vri.WindowInformation.Window))
+                if (!currentWindowList.Select(wl => wl.Window).Contains(wi.WindowInformation.Window))
                 {
                     windowsToRemove.Add(wi);
                 }
             }
             foreach(var wtr in windowsToRemove)
             {
-                var vri = wtr;
-                this.WindowItems.Remove(vri);
+                this.WindowItems.Remove(wtr);
             }
 
             foreach (var currentWindow in currentWindowList)
@@ -647,7 +645,7 @@ namespace Intel.WiDi.WindowManager.ViewModel
                 }
                 else
                 {
-                    var existingListItem = this.WindowItems.Where(wi => (wi.WindowInformation.Window == currentWindow.Window)).Select(wi => wi).Single();
+                    var existingListItem = this.WindowItems.Where(wi => (wi.WindowInformation.Window == currentWindow.Window)).Single();
 
                     existingListItem.UpdateWindowInformation(currentWindow);
                 }
@@ -678,9 +676,9 @@ namespace Intel.WiDi.WindowManager.ViewModel
             {
                 // The first window of the refreshed list is moved to the top of the menu.
                 var topmostWindow = currentWindowList.Select(w => w.Window).First();
-                var vri = this.WindowItems.Where(wi => wi.WindowInformation.Window == topmostWindow).Single();
+                var topmostItem = this.WindowItems.Where(wi => wi.WindowInformation.Window == topmostWindow).Single();
 
-                var currentIndex = this.WindowItems.IndexOf(vri);
+                var currentIndex = this.WindowItems.IndexOf(topmostItem);
 
                 if (currentIndex != 0)
                 {
@@ -695,17 +693,17 @@ namespace Intel.WiDi.WindowManager.ViewModel
                     // first refreshed entry with 0, sits at index 3. The first WiDi-screen item is
                     // D at index 1, so C moves to index 1, giving [A, C, D, B]. Because 0 maps to
                     // the WiDi screen above, the First call there always finds an item.
-                    var CWLtopmostonwidi = currentWindowList.Where(wi => wi.OtherScreenIndex == 0).First();
+                    var topmostOnWiDiScreen = currentWindowList.Where(wi => wi.OtherScreenIndex == 0).First();
 
-                    var toplocation = this.WindowItems.Where(wi => wi.WindowInformation.Window == CWLtopmostonwidi.Window).Single();
+                    var topmostOnWiDiScreenItem = this.WindowItems.Where(wi => wi.WindowInformation.Window == topmostOnWiDiScreen.Window).Single();
                     var widiTopmost = this.WindowItems.Where(wi => wi.WindowLocation == WindowListItemLocation.WiDiScreen).First();
 
-                    int loc1 = this.WindowItems.IndexOf(toplocation);
-                    int loc2 = this.WindowItems.IndexOf(widiTopmost);
+                    int topmostOnWiDiScreenIndex = this.WindowItems.IndexOf(topmostOnWiDiScreenItem);
+                    int widiTopmostIndex = this.WindowItems.IndexOf(widiTopmost);
 
-                    if (loc1 != loc2)
+                    if (topmostOnWiDiScreenIndex != widiTopmostIndex)
                     {
-                        this.WindowItems.Move(loc1, loc2);
+                        this.WindowItems.Move(topmostOnWiDiScreenIndex, widiTopmostIndex);
                     }
                 }
             }
